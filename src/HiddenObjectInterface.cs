@@ -29,12 +29,11 @@ public class HiddenObjectInterface : MonoBehaviour
 
 
     /// <summary>
-    /// Replaces the referenced RawImage itself rather than copying its uvRect, so later raw-image
-    /// refreshes write into the new component.
+    /// Shows the texture region of the passed RawImage in the slot's own RawImage.
     /// </summary>
     public void SetRawImage(RawImage ri)
     {
-        hiddenObjectRawImage = ri;
+        hiddenObjectRawImage.uvRect = ri.uvRect;
     }
 
 
