@@ -13,6 +13,7 @@ if (args.Length != 1)
 
 Application.persistentDataPath = Path.Combine(AppContext.BaseDirectory, "PersistentData");
 CrossPromotion.assetsPathXML = args[0];
+int savedVersion = PlayerPrefs.GetInt("CrossPromotionVersion");
 new GameObject("CrossPromotion").AddComponent<CrossPromotion>();
 while (!CrossPromotion.loadingFinished)
 {
@@ -20,7 +21,9 @@ while (!CrossPromotion.loadingFinished)
     Engine.RunFrame(0.016f);
 }
 
-Console.WriteLine("crossPromotionLoaded: " + CrossPromotion.crossPromotionLoaded + ", CMS message: " + ZenvirixCMSBinding.lastMessage);
+// Only a finished download saves a new list version.
+string source = !CrossPromotion.crossPromotionLoaded ? "bundled list" : PlayerPrefs.GetInt("CrossPromotionVersion") != savedVersion ? "download" : "disk cache";
+Console.WriteLine("List from the " + source + " (crossPromotionLoaded: " + CrossPromotion.crossPromotionLoaded + ", CMS message: " + ZenvirixCMSBinding.lastMessage + ")");
 foreach (CrossPromotionData app in CrossPromotion.Instance.crossPromotionData)
 {
     Console.WriteLine("  " + app.appNameTranslations[LanguageManager.selectedLanguage] + "  " + app.link);
