@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -40,28 +39,6 @@ public class CrossPromotionTests : EngineTest
         File.WriteAllText(server + "/Android/" + GlobalVariables.applicationID + "/CrossPromotionData.xml",
             "<xml version=\"" + version + "\" icon_path=\"" + url + "Icons/\" cover_path=\"" + url + "Covers/\">" + apps + "</xml>");
         return url + "AssetbundlesPath.xml";
-    }
-
-    /// <summary>
-    /// Starts the game afresh, as after a restart, and runs frames until the list is loaded.
-    /// </summary>
-    private List<string> StartGame(string assetsPathXML, float timeToDownloadIcons = 22f)
-    {
-        Engine.Reset();
-        CrossPromotion.assetsPathXML = assetsPathXML;
-        CrossPromotion.xmlURL = null;
-        CrossPromotion.version = 0;
-        CrossPromotion.crossPromotionLoaded = false;
-        CrossPromotion.loadingFinished = false;
-        CrossPromotion.timeToDownloadIcons = timeToDownloadIcons;
-        new GameObject("CrossPromotion").AddComponent<CrossPromotion>();
-        for (int frame = 0; frame < 1000 && !CrossPromotion.loadingFinished; frame++)
-        {
-            Thread.Sleep(1);
-            Engine.RunFrame(0.01f);
-        }
-        Assert.True(CrossPromotion.loadingFinished);
-        return CrossPromotion.Instance.crossPromotionData.Select(d => d.appNameTranslations["en"]).ToList();
     }
 
     private static IEnumerable<string> Titles(string title, int count)
