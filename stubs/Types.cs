@@ -172,8 +172,9 @@ namespace UnityEngine
 
         public static void Save()
         {
+            Dictionary<string, int> saved = Values;
             Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllLines(loadedFrom, Values.Select(p => p.Key + "=" + p.Value));
+            File.WriteAllLines(loadedFrom, saved.Select(p => p.Key + "=" + p.Value));
         }
     }
 
