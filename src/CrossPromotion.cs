@@ -88,14 +88,20 @@ public class CrossPromotion : MonoBehaviour
         {
             string xmlAsset = www.text;
 
-            XElement x = XElement.Parse(xmlAsset);
-            IEnumerable<XElement> row = x.Elements();
-
-            if(row.ElementAt(0).Name.ToString().Equals("path"))
+            try
             {
-                CrossPromotion.xmlURL = row.ElementAt(0).Value;
+                XElement x = XElement.Parse(xmlAsset);
+                IEnumerable<XElement> row = x.Elements();
 
-                CrossPromotion.xmlURL = CrossPromotion.xmlURL + "Android/" + GlobalVariables.applicationID + "/CrossPromotionData.xml";
+                if(row.Any() && row.ElementAt(0).Name.ToString().Equals("path"))
+                {
+                    CrossPromotion.xmlURL = row.ElementAt(0).Value;
+
+                    CrossPromotion.xmlURL = CrossPromotion.xmlURL + "Android/" + GlobalVariables.applicationID + "/CrossPromotionData.xml";
+                }
+            }
+            catch (XmlException)
+            {
             }
         }
         
@@ -408,7 +414,7 @@ public class CrossPromotion : MonoBehaviour
                     currentCoverData.appNameTranslations.Add(languageNode.Attributes["id"].Value, languageNode.InnerText);
                 }
 
-                if (this.crossPromotionData.Count < this.numberOfApplications)
+                if (this.crossPromotionData.Count < this.numberOfApplications + this.numberOfCovers)
                 {
                     this.crossPromotionData.Add(currentData);
                 }

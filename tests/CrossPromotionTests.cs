@@ -87,12 +87,14 @@ public class CrossPromotionTests : EngineTest
         List<string> titles = this.StartGame(new Uri(this.folder + "/server/AssetbundlesPath.xml").AbsoluteUri, timeToDownloadIcons);
 
         Assert.True(CrossPromotion.crossPromotionLoaded);
-        Assert.Equal(Titles("Game", 10), titles);
+        Assert.Equal(Titles("Game", 11), titles);
         Assert.Equal(3, PlayerPrefs.GetInt("CrossPromotionVersion"));
     }
 
     [Theory]
     [InlineData("no server, no cache")]
+    [InlineData("assets path not XML")]
+    [InlineData("assets path without elements")]
     [InlineData("fewer than ten other apps")]
     [InlineData("cached icon gone")]
     [InlineData("icon name leaving its folder")]
@@ -101,6 +103,12 @@ public class CrossPromotionTests : EngineTest
         string assetsPathXML = new Uri(this.folder + "/none.xml").AbsoluteUri;
         switch (situation)
         {
+            case "assets path not XML":
+                File.WriteAllText(this.folder + "/none.xml", "not xml");
+                break;
+            case "assets path without elements":
+                File.WriteAllText(this.folder + "/none.xml", "<xml/>");
+                break;
             case "fewer than ten other apps":
                 assetsPathXML = this.Serve(3, 9);
                 break;
