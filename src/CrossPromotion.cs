@@ -208,7 +208,10 @@ public class CrossPromotion : MonoBehaviour
 
                             if (CrossPromotion.timeToDownloadIcons <= 0)
                             {
-                                StartCoroutine("LoadCrossPromotionDataFromCache");
+                                if (!CrossPromotion.loadingFinished)
+                                {
+                                    StartCoroutine("LoadCrossPromotionDataFromCache");
+                                }
                                 yield break;
                             }
 
@@ -252,7 +255,10 @@ public class CrossPromotion : MonoBehaviour
 
                                 if (CrossPromotion.timeToDownloadIcons <= 0)
                                 {
-                                    StartCoroutine("LoadCrossPromotionDataFromCache");
+                                    if (!CrossPromotion.loadingFinished)
+                                    {
+                                        StartCoroutine("LoadCrossPromotionDataFromCache");
+                                    }
                                     yield break;
                                 }
 
