@@ -300,7 +300,7 @@ public class CrossPromotion : MonoBehaviour
                             currentCoverData.appNameTranslations.Add(languageNode.Attributes["id"].Value, languageNode.InnerText);
                         }
 
-                        if (this.crossPromotionData.Count < this.numberOfApplications + this.numberOfCovers)
+                        if (this.crossPromotionData.Count < this.numberOfApplications)
                         {
                             this.crossPromotionData.Add(currentData);
                         }
@@ -420,7 +420,7 @@ public class CrossPromotion : MonoBehaviour
                     currentCoverData.appNameTranslations.Add(languageNode.Attributes["id"].Value, languageNode.InnerText);
                 }
 
-                if (this.crossPromotionData.Count < this.numberOfApplications + this.numberOfCovers)
+                if (this.crossPromotionData.Count < this.numberOfApplications)
                 {
                     this.crossPromotionData.Add(currentData);
                 }

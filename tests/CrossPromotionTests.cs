@@ -53,7 +53,7 @@ public class CrossPromotionTests : EngineTest
 
         Assert.True(CrossPromotion.crossPromotionLoaded);
         Assert.Equal("HideLoading", ZenvirixCMSBinding.lastMessage);
-        Assert.Equal(Titles("Game", 11), titles);
+        Assert.Equal(Titles("Game", 10), titles);
         Assert.All(CrossPromotion.Instance.crossPromotionData, d => Assert.NotNull(d.appIcon));
         Assert.Equal(11, Directory.GetFiles(this.Data + "/Icons").Length);
         Assert.Equal(6, Directory.GetFiles(this.Data + "/Covers").Length);
@@ -87,7 +87,7 @@ public class CrossPromotionTests : EngineTest
         List<string> titles = this.StartGame(new Uri(this.folder + "/server/AssetbundlesPath.xml").AbsoluteUri, timeToDownloadIcons);
 
         Assert.True(CrossPromotion.crossPromotionLoaded);
-        Assert.Equal(Titles("Game", 11), titles);
+        Assert.Equal(Titles("Game", 10), titles);
         Assert.Equal(3, PlayerPrefs.GetInt("CrossPromotionVersion"));
     }
 
