@@ -90,12 +90,12 @@ public class CrossPromotion : MonoBehaviour
 
             try
             {
-                XElement x = XElement.Parse(xmlAsset);
-                IEnumerable<XElement> row = x.Elements();
+                XElement root = XElement.Parse(xmlAsset);
+                IEnumerable<XElement> elements = root.Elements();
 
-                if(row.Any() && row.ElementAt(0).Name.ToString().Equals("path"))
+                if(elements.Any() && elements.ElementAt(0).Name.ToString().Equals("path"))
                 {
-                    CrossPromotion.xmlURL = row.ElementAt(0).Value;
+                    CrossPromotion.xmlURL = elements.ElementAt(0).Value;
 
                     CrossPromotion.xmlURL = CrossPromotion.xmlURL + "Android/" + GlobalVariables.applicationID + "/CrossPromotionData.xml";
                 }
@@ -150,8 +150,8 @@ public class CrossPromotion : MonoBehaviour
                 XmlNode node = appNodes[i];
                 CrossPromotionData data = new CrossPromotionData();
                 data.link = node.SelectSingleNode("link_android").InnerText;
-                string result = data.link.Split(new char[1] { '?' })[1].Substring(3);
-                if (!result.Contains(GlobalVariables.applicationID))
+                string xmlAppID = data.link.Split(new char[1] { '?' })[1].Substring(3);
+                if (!xmlAppID.Contains(GlobalVariables.applicationID))
                 {
                     countOfValidApplications++;
                 }
@@ -246,11 +246,11 @@ public class CrossPromotion : MonoBehaviour
                         {
                             if (!File.Exists(Application.persistentDataPath + "/Covers/" + coverName + ".jpg"))
                             {
-                                WWW wwwIcon = new WWW(Uri.EscapeUriString(coverPath));
+                                WWW wwwCover = new WWW(Uri.EscapeUriString(coverPath));
 
                                 if (CrossPromotion.timeToDownloadIcons > 0)
                                 {
-                                    yield return wwwIcon;
+                                    yield return wwwCover;
                                 }
 
                                 if (CrossPromotion.timeToDownloadIcons <= 0)
@@ -262,9 +262,9 @@ public class CrossPromotion : MonoBehaviour
                                     yield break;
                                 }
 
-                                if (string.IsNullOrEmpty(wwwIcon.error))
+                                if (string.IsNullOrEmpty(wwwCover.error))
                                 {
-                                    currentCoverData.appIcon = wwwIcon.texture;
+                                    currentCoverData.appIcon = wwwCover.texture;
                                     progress += this.progressStep;
                                 }
                                 else
@@ -277,13 +277,13 @@ public class CrossPromotion : MonoBehaviour
                                 {
                                     Directory.CreateDirectory(Application.persistentDataPath + "/Covers");
                                 }
-                                File.WriteAllBytes(Application.persistentDataPath + "/Covers/" + coverName + ".jpg", wwwIcon.bytes);
+                                File.WriteAllBytes(Application.persistentDataPath + "/Covers/" + coverName + ".jpg", wwwCover.bytes);
                             }
                             else
                             {
-                                byte[] iconBytes = File.ReadAllBytes(Application.persistentDataPath + "/Covers/" + coverName + ".jpg");
+                                byte[] coverBytes = File.ReadAllBytes(Application.persistentDataPath + "/Covers/" + coverName + ".jpg");
                                 Texture2D tex = new Texture2D(2, 2);
-                                tex.LoadImage(iconBytes);
+                                tex.LoadImage(coverBytes);
                                 currentCoverData.appIcon = tex;
                                 progress += this.progressStep;
                             }
@@ -397,9 +397,9 @@ public class CrossPromotion : MonoBehaviour
                 {
                     if (File.Exists(Application.persistentDataPath + "/Covers/" + coverName + ".jpg"))
                     {
-                        byte[] iconBytes = File.ReadAllBytes(Application.persistentDataPath + "/Covers/" + coverName + ".jpg");
+                        byte[] coverBytes = File.ReadAllBytes(Application.persistentDataPath + "/Covers/" + coverName + ".jpg");
                         Texture2D tex = new Texture2D(2, 2);
-                        tex.LoadImage(iconBytes);
+                        tex.LoadImage(coverBytes);
                         currentCoverData.appIcon = tex;
                         progress += this.progressStep;
                     }
