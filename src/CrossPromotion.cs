@@ -148,9 +148,7 @@ public class CrossPromotion : MonoBehaviour
             for (int i = 0; i < appNodes.Count; i++)
             {
                 XmlNode node = appNodes[i];
-                CrossPromotionData data = new CrossPromotionData();
-                data.link = node.SelectSingleNode("link_android").InnerText;
-                string xmlAppID = data.link.Split(new char[1] { '?' })[1].Substring(3);
+                string xmlAppID = node.SelectSingleNode("link_android").InnerText.Split('?')[1].Substring(3);
                 if (!xmlAppID.Contains(GlobalVariables.applicationID))
                 {
                     countOfValidApplications++;
@@ -500,12 +498,12 @@ public class CrossPromotion : MonoBehaviour
             string iconName = node.SelectSingleNode("icon").InnerText;
             string coverName = node.SelectSingleNode("cover").InnerText;
             
-            Texture2D icon = (Texture2D)Resources.Load("CrossPromotion/OfflineIcons/" + iconName) as Texture2D;
+            Texture2D icon = (Texture2D)Resources.Load("CrossPromotion/OfflineIcons/" + iconName);
             Texture2D cover = new Texture2D(0, 0);
 
             if (coverName != string.Empty)
             {
-                cover = (Texture2D)Resources.Load("CrossPromotion/OfflineCovers/" + coverName) as Texture2D;
+                cover = (Texture2D)Resources.Load("CrossPromotion/OfflineCovers/" + coverName);
             }
             
             currentData.appIcon = icon;
@@ -540,6 +538,5 @@ public class CrossPromotion : MonoBehaviour
         {
             ZenvirixCMSBinding.sendMessage("HideLoading");
         }
-        return;
     }
 }
